@@ -1,0 +1,43 @@
+using System.Net;
+using System.Net.Mail;
+using System.Threading.Tasks;
+
+namespace TelvaNor.Common.Services.EmailService
+{
+    public class EmailSenderService : IEmailSenderService
+    {
+        /// <summary>
+        /// Sends synchronously despite the Task signature. SMTP errors throw from this call itself
+        /// and do not come back as a faulted task.
+        /// </summary>
+        public Task SendEmailAsync(string toEmail, string subject, string message, bool isMessageHtml = false)
+        {
+            using (SmtpClient client = new SmtpClient("mail.example"))
+            {
+                client.UseDefaultCredentials = false;
+                NetworkCredential NetworkCred = new NetworkCredential("support@mail.example", "YOUR_SMTP_PASSWORD");
+                client.Credentials = NetworkCred;
+                // Port 25 with EnableSsl means SmtpClient upgrades through STARTTLS, so the server
+                // must offer it.
+                client.Port = 25;
+
+                client.EnableSsl = true;
+                client.DeliveryMethod = SmtpDeliveryMethod.Network;
+
+                using (MailMessage message_ = new MailMessage())
+                {
+                    // MailAddress throws FormatException for an invalid toEmail before anything is
+                    // sent.
+                    message_.To.Add(new MailAddress(toEmail));
+                    message_.From = new MailAddress("support@mail.example");
+                    message_.Subject = subject;
+                    message_.Body = message;
+                    message_.IsBodyHtml = isMessageHtml;
+                    client.Send(message_);
+                }
+            }
+            return Task.CompletedTask;
+        }
+    }
+
+}
