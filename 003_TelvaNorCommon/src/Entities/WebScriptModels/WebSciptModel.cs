@@ -29,4 +29,25 @@ namespace TelvaNor.Common.Entities.WebScriptModels
         public string Time { get; set; }
         public string Percent { get; set; }
     }
+    public class CommoditiesModel
+    {
+        public string Name { get; set; }
+        public string Price { get; set; }
+        public string Time { get; set; }
+        public string Percent { get; set; }
+    }
+    public class CurrencyModel
+    {
+        public string Name { get; set; }
+        public string Price { get; set; }
+        public string Time { get; set; }
+        public string Percent { get; set; }
+    }
+    public class BasemetalModel
+    {
+        public string Name { get; set; }
+        public string Price { get; set; }
+        public string Time { get; set; }
+        public string Percent { get; set; }
+    }
 }

@@ -1,0 +1,8 @@
+namespace TelvaNor.Common.Entities.Setting
+{
+    public class Setting
+    {
+        public int Id { get; set; }
+        public bool ShowDiscount { get; set; }
+    }
+}
