@@ -13,7 +13,7 @@ using TelvaNor.Api.Hubs;
 using TelvaNor.Common.Entities.Signals;
 using TelvaNor.Common.Services.SaveFile;
 using TelvaNor.Common.ViewModels.Signals;
-using AspNetCore.Http.Extensions;
+using System.Net.Http.Json;
 
 namespace TelvaNor.Api.Areas.AdminCP.Controllers
 {
