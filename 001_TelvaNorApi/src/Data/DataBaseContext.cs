@@ -104,6 +104,9 @@ namespace TelvaNor.Api.Data
                 new NewsCategory(){Id=6,Name="کامودیتی",Slug="Commodity"}
             });
 
+            // DiscountController and the app read the first settings row, so one must exist.
+            modelBuilder.Entity<Setting>().HasData(new Setting { Id = 1, ShowDiscount = false });
+
             // Gives the seeded user the Admin role. RoleId must equal the Admin role's Id and
             // UserId the seeded user's Id, or the migration fails on the foreign keys.
             modelBuilder.Entity<IdentityUserRole<string>>().HasData(new IdentityUserRole<string>[]
