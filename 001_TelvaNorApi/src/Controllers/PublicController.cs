@@ -357,7 +357,7 @@ namespace TelvaNor.Api.Controllers
             {
                 counter++;
                 var _user =
-                    _manager.Users.FirstOrDefault(c => c.NormalizedEmail == user.PhoneNumber.ToUpper());
+                    _manager.Users.FirstOrDefault(c => c.NormalizedEmail == user.PhoneNumber.ToLower());
                 if (_user != null)
                 {
                     var resetToken = await _manager.GeneratePasswordResetTokenAsync(_user);

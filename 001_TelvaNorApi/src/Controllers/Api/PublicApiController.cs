@@ -120,7 +120,7 @@ namespace TelvaNor.Api.Controllers.Api
             }
 
     
-            news = news.Where(c => c.IsAnalysis);
+            news = news.Where(c => c.IsAnalysis == isAnalysis);
             return Ok(new ListPageDto<NewsApiModel>()
             {
                 CurrentPage = page,

@@ -40,7 +40,7 @@ namespace TelvaNor.Api.Controllers.Api
                 var userId = GetUserId();
                 var user = await _userManager.FindByIdAsync(userId);
 
-                if (_userManager.Users.Any(u => u.NormalizedEmail == model.Email.ToUpper() && u.Id != userId))
+                if (_userManager.Users.Any(u => u.NormalizedEmail == model.Email.ToLower() && u.Id != userId))
                 {
                     return Ok(new ResultDto()
                     {
