@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json.Linq;
 using TelvaNor.Api.Data;
 using TelvaNor.Api.Models;
@@ -27,13 +28,15 @@ namespace TelvaNor.Api.Controllers.Api
         private readonly DataBaseContext _context;
         private readonly UserManager<UserApp> _userManager;
         private readonly IHttpClientFactory _httpClient;
+        private readonly IConfiguration _config;
         private const string ApiKey = "<payment-gateway-api-key>";
 
-        public OrderController(DataBaseContext context, UserManager<UserApp> userManager, IHttpClientFactory httpClient)
+        public OrderController(DataBaseContext context, UserManager<UserApp> userManager, IHttpClientFactory httpClient, IConfiguration config)
         {
             _context = context;
             _userManager = userManager;
             _httpClient = httpClient;
+            _config = config;
         }
 
         [HttpPost]
@@ -125,7 +128,7 @@ namespace TelvaNor.Api.Controllers.Api
 
             client.DefaultRequestHeaders.Add("X-API-KEY", "<payment-gateway-header-key>");
 
-            var url = "https://nextpay.org/nx/gateway/token";
+            var url = _config["Gateways:NextPay"] + "/nx/gateway/token";
 
             var message = await client.PostAsJsonAsync(url, new {
                 api_key = ApiKey,
@@ -144,7 +147,7 @@ namespace TelvaNor.Api.Controllers.Api
             {
                 Message = "عملیات با موفقیت انجام شد",
                 IsSuccess = true,
-                Data = "https://nextpay.org/nx/gateway/payment/" + res["trans_id"]
+                Data = _config["Gateways:NextPay"] + "/nx/gateway/payment/" + res["trans_id"]
             });
         }
 
@@ -174,7 +177,7 @@ namespace TelvaNor.Api.Controllers.Api
 
                 client.DefaultRequestHeaders.Add("X-API-KEY", "<payment-gateway-header-key>");
                 
-                var url = "https://nextpay.org/nx/gateway/verify";
+                var url = _config["Gateways:NextPay"] + "/nx/gateway/verify";
 
                 var message = await client.PostAsJsonAsync(url,new {
                     api_key = ApiKey,
@@ -282,7 +285,7 @@ namespace TelvaNor.Api.Controllers.Api
 
             client.DefaultRequestHeaders.Add("X-API-KEY", "<payment-gateway-header-key>");
 
-            var url = "https://nextpay.org/nx/gateway/token";
+            var url = _config["Gateways:NextPay"] + "/nx/gateway/token";
 
             var message = await client.PostAsJsonAsync(url, new {
                 api_key = ApiKey,
@@ -301,7 +304,7 @@ namespace TelvaNor.Api.Controllers.Api
             {
                 Message = "عملیات با موفقیت انجام شد",
                 IsSuccess = true,
-                Data = "https://nextpay.org/nx/gateway/payment/" + res["trans_id"]
+                Data = _config["Gateways:NextPay"] + "/nx/gateway/payment/" + res["trans_id"]
             });
 
         }
@@ -340,7 +343,7 @@ namespace TelvaNor.Api.Controllers.Api
                 client.DefaultRequestHeaders.Add("X-API-KEY", "<payment-gateway-header-key>");
 
                 
-                var url = "https://nextpay.org/nx/gateway/verify";
+                var url = _config["Gateways:NextPay"] + "/nx/gateway/verify";
 
                 var message = await client.PostAsJsonAsync(url,new {
                     api_key = ApiKey,
@@ -428,7 +431,7 @@ namespace TelvaNor.Api.Controllers.Api
 
             client.DefaultRequestHeaders.Add("X-API-KEY", "<payment-gateway-header-key>");
 
-            var url = "https://api.bitrah.ir/api/v1/order/submit/wr";
+            var url = _config["Gateways:Bitrah"] + "/api/v1/order/submit/wr";
 
             var message = await client.PostAsJsonAsync(url, new {
                 api_key = ApiKey,
@@ -447,7 +450,7 @@ namespace TelvaNor.Api.Controllers.Api
             {
                 Message = "عملیات با موفقیت انجام شد",
                 IsSuccess = true,
-                Data = "https://nextpay.org/nx/gateway/payment/" + res["trans_id"]
+                Data = _config["Gateways:NextPay"] + "/nx/gateway/payment/" + res["trans_id"]
             });
         }
         

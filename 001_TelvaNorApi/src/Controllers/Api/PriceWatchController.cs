@@ -1,5 +1,6 @@
 using HtmlAgilityPack;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Configuration;
 using TelvaNor.Common.Entities.WebScriptModels;
 using System;
 using System.Collections.Generic;
@@ -16,11 +17,18 @@ namespace TelvaNor.Api.Controllers.Api
     [Route("/api/[controller]/[action]")]
     public class PriceWatchController : Controller
     {
+        private readonly IConfiguration _config;
+
+        public PriceWatchController(IConfiguration config)
+        {
+            _config = config;
+        }
+
         [HttpGet]
         public IActionResult StockMarketPrice()
         {
             HtmlWeb @base = new ();
-            HtmlDocument htmlDocument = @base.Load("https://www.shakhesban.com/markets/stock?flow=1");
+            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/stock?flow=1");
             // HtmlAgilityPack keeps the whitespace text between tags as child nodes, so element
             // rows sit at odd indices. The odd-index filter keeps only the rows. First throws
             // InvalidOperationException when no element has id "table-list".
@@ -54,7 +62,7 @@ namespace TelvaNor.Api.Controllers.Api
 
             // This uses the same table layout and cell positions as StockMarketPrice; only the
             // flow query value differs.
-            HtmlDocument htmlDocument = @base.Load("https://www.shakhesban.com/markets/stock?flow=2");
+            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/stock?flow=2");
 
             IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
                 .Where((HtmlNode item, int index) => index % 2 != 0);
@@ -85,7 +93,7 @@ namespace TelvaNor.Api.Controllers.Api
 
             // This uses the same layout as the stock page, so a markup change on the source site
             // has to be mirrored in all four of these shakhesban actions.
-            HtmlDocument htmlDocument = @base.Load("https://www.shakhesban.com/markets/all?flow=100");
+            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/all?flow=100");
 
             IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
                 .Where((HtmlNode item, int index) => index % 2 != 0);
@@ -112,7 +120,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult GoldPrice()
         {
             HtmlWeb hw = new HtmlWeb();
-            HtmlDocument doc = hw.Load("https://www.tgju.org/gold-global");
+            HtmlDocument doc = hw.Load(_config["Gateways:Tgju"] + "/gold-global");
             // SelectSingleNode returns null when nothing matches, so a missing table fails here
             // with NullReferenceException. ChildNodes[3] is taken as the row container and depends
             // on the exact whitespace and tag order inside the table.
@@ -154,7 +162,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult Commodity()
         {
             HtmlWeb hw = new HtmlWeb();
-            HtmlDocument doc = hw.Load("https://www.tgju.org/commodities");
+            HtmlDocument doc = hw.Load(_config["Gateways:Tgju"] + "/commodities");
             // SelectNodes returns null, not an empty collection, when nothing matches, so First
             // fails with ArgumentNullException. The first matching table and the last matching
             // table are read as two separate sections. If only one table matches, its rows are
@@ -198,7 +206,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult Currency()
         {
             HtmlWeb hw = new HtmlWeb();
-            HtmlDocument doc = hw.Load("https://www.tgju.org/currency");
+            HtmlDocument doc = hw.Load(_config["Gateways:Tgju"] + "/currency");
             HtmlNodeCollection tableBody = doc.DocumentNode.SelectNodes("//table[@data-tab-id='1']").First()
                  .ChildNodes;
             HtmlNodeCollection table = tableBody[3]
@@ -240,7 +248,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult DiffCurrency()
         {
             HtmlWeb hw = new HtmlWeb();
-            HtmlDocument doc = hw.Load("https://www.tgju.org/diff");
+            HtmlDocument doc = hw.Load(_config["Gateways:Tgju"] + "/diff");
             // In this table the change percent sits at index 7, the fourth cell, and the time at
             // index 13, the seventh cell. This differs from the other tgju pages.
             HtmlNodeCollection tableBody = doc.DocumentNode.SelectNodes("//table[@id='diff-table']").First().ChildNodes;
@@ -279,7 +287,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult Basemetal()
         {
             HtmlWeb hw = new HtmlWeb();
-            HtmlDocument doc = hw.Load("https://www.tgju.org/basemetal");
+            HtmlDocument doc = hw.Load(_config["Gateways:Tgju"] + "/basemetal");
             // This has the same fixed-range shape as GoldPrice: the first table read here must
             // have at least 5 child nodes in its row container.
             HtmlNodeCollection tableBody = doc.DocumentNode.SelectSingleNode("//table[@data-tab-id='1']").ChildNodes;
@@ -318,7 +326,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult Energy()
         {
             HtmlWeb hw = new HtmlWeb();
-            HtmlDocument doc = hw.Load("https://www.tgju.org/Energy");
+            HtmlDocument doc = hw.Load(_config["Gateways:Tgju"] + "/Energy");
             // The class attribute must match the whole string exactly, including order and
             // spacing, because XPath equality on @class does not match single class names.
             HtmlNodeCollection tableBody = doc.DocumentNode.SelectNodes("//table[@class='data-table market-table market-section-right mobile-half chart_link']").First().ChildNodes;
@@ -359,7 +367,7 @@ namespace TelvaNor.Api.Controllers.Api
         public IActionResult Mortgageloan()
         {
             HtmlWeb @base = new HtmlWeb();
-            HtmlDocument htmlDocument = @base.Load("https://www.shakhesban.com/markets/mortgageloan");
+            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/mortgageloan");
             // This uses the same shakhesban table layout and cell positions as StockMarketPrice.
             IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
                 .Where((HtmlNode item, int index) => index % 2 != 0);

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json.Linq;
 using TelvaNor.Common.Services.BitRahPayment.Models;
 using System;
@@ -16,11 +17,13 @@ namespace TelvaNor.Common.Services.BitRahPayment
     {
         private readonly IHttpClientFactory _httpClient;
         private readonly IMemoryCache _memoryCache;
+        private readonly string _baseUrl;
         private const string MerchantId = "YOUR_BITRAH_MERCHANT_ID";
-        public BitrahPayment(IHttpClientFactory httpClient, IMemoryCache memoryCache)
+        public BitrahPayment(IHttpClientFactory httpClient, IMemoryCache memoryCache, IConfiguration config)
         {
             _httpClient = httpClient;
             _memoryCache = memoryCache;
+            _baseUrl = config["Gateways:Bitrah"];
         }
 
         /// <summary>
@@ -35,7 +38,7 @@ namespace TelvaNor.Common.Services.BitRahPayment
             // across calls.
             client.DefaultRequestHeaders.Add("Authorization", $"bearer {token}");
             client.DefaultRequestHeaders.Add("Language", "fa-IR");
-            string url = "https://api.bitrah.ir/api/v1/order/submit/wr";
+            string url = _baseUrl + "/api/v1/order/submit/wr";
             var httpResponseMessage = await client.PostAsJsonAsync(url, request);
             var result = await httpResponseMessage.Content.ReadAsStringAsync();
             // System.Text.Json matches names case-sensitively by default, which is why the result
@@ -54,7 +57,7 @@ namespace TelvaNor.Common.Services.BitRahPayment
             var token = await GetToken();
             client.DefaultRequestHeaders.Add("Authorization", $"bearer {token}");
             client.DefaultRequestHeaders.Add("Language", "fa-IR");
-            string url = "https://api.bitrah.ir/api/v1/order/status/rd";
+            string url = _baseUrl + "/api/v1/order/status/rd";
             var httpResponseMessage = await client.PostAsJsonAsync(url, new { merchantId = MerchantId, refId = refId });
             var result = await httpResponseMessage.Content.ReadAsStringAsync();
             var bitrahPaymentReuslt = JsonSerializer.Deserialize<BitrahPaymentReuslt>(result);
@@ -84,7 +87,7 @@ namespace TelvaNor.Common.Services.BitRahPayment
         {
             var client = _httpClient.CreateClient();
             client.DefaultRequestHeaders.Add("Language", "fa-IR");
-            string url = "https://api.bitrah.ir/api/v1/authentication/login";
+            string url = _baseUrl + "/api/v1/authentication/login";
 
             var httpResponseMessage = await client.PostAsJsonAsync(url, new { username = "YOUR_BITRAH_USERNAME", password = "YOUR_BITRAH_PASSWORD" });
             var result = await httpResponseMessage.Content.ReadAsStringAsync();

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Net.Http;
 using System.Net.Http.Json;
+using Microsoft.Extensions.Configuration;
 
 namespace TelvaNor.Common.Services.SmSSender
 {
@@ -13,11 +14,14 @@ namespace TelvaNor.Common.Services.SmSSender
     public class SmsService : ISmsService
     {
         private readonly IHttpClientFactory _client;
-        private readonly string _baseUrl = "http://rest.ippanel.com/v1/messages/patterns/send";
+        private readonly IConfiguration _config;
+        private readonly string _baseUrl;
         private readonly string _phoneNumber = "+985000000000 ";
-        public SmsService(IHttpClientFactory client)
+        public SmsService(IHttpClientFactory client, IConfiguration config)
         {
             _client = client;
+            _config = config;
+            _baseUrl = config["Gateways:IpPanelRest"] + "/v1/messages/patterns/send";
         }
 
         /// <summary>
@@ -37,7 +41,7 @@ namespace TelvaNor.Common.Services.SmSSender
                 from = "+983000000000",
                 to = new string[] { phone }
             };
-            string url = "https://ippanel.com/api/select";
+            string url = _config["Gateways:IpPanel"] + "/api/select";
             var httpResponseMessage = await client.PostAsJsonAsync(url, request);
             var result = await httpResponseMessage.Content.ReadAsStringAsync();
             // The response is only written to the console. Non-success status codes are not

@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 using TelvaNor.Api.Data;
 using TelvaNor.Api.Hubs;
 using TelvaNor.Common.Entities.Signals;
@@ -31,13 +32,15 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         private readonly ISaveFileService _saveFile;
         private readonly IHubContext<SignalHub> _hubContext;
         private readonly IHttpClientFactory _client;
+        private readonly IConfiguration _config;
 
-        public TelvaNorController(DataBaseContext context, ISaveFileService saveFile, IHubContext<SignalHub> hubContext, IHttpClientFactory client)
+        public TelvaNorController(DataBaseContext context, ISaveFileService saveFile, IHubContext<SignalHub> hubContext, IHttpClientFactory client, IConfiguration config)
         {
             _context = context;
             _saveFile = saveFile;
             _hubContext = hubContext;
             _client = client;
+            _config = config;
         }
 
         // GET: AdminCP/TelvaNor
@@ -331,7 +334,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
             var httpClient = _client.CreateClient();
             // All tokens go in a single request to the Expo push service, as the "to" array with a
             // shared title and body.
-            var response = await httpClient.PostAsJsonAsync("https://exp.host/--/api/v2/push/send",
+            var response = await httpClient.PostAsJsonAsync(_config["Gateways:Expo"] + "/--/api/v2/push/send",
                 new { to = users, sound = "default", title = title, body = body });
 
             // The response body is only logged; a non-success status code does not throw, so
