@@ -87,7 +87,7 @@ namespace TelvaNor.Api.Controllers.Api
             {
                 
                 //check if user can active this package
-                var canActivePackage = _context.UserOrders.Any(c => c.UserAppId == GetUserId() && c.PackageId == 1);
+                var canActivePackage = _context.UserOrders.Any(c => c.UserAppId == GetUserId() && c.PackageId == package.Id);
                 
                 if (canActivePackage)
                 {
