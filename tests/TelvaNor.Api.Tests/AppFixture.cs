@@ -1,17 +1,22 @@
+using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
 using TelvaNor.Api.Data;
 using TelvaNor.Common.Entities.User;
 
 namespace TelvaNor.Api.Tests;
 
 /// <summary>
-/// The real program on its own SQLite file, shared by every test; tests keep their data apart.
+/// The real program on its own SQLite file, shared by every test; tests keep their data apart. It
+/// runs under stubs/run, so its outside services are the stand-ins on this machine.
 /// </summary>
 public class AppFixture : WebApplicationFactory<Program>
 {
@@ -21,7 +26,26 @@ public class AppFixture : WebApplicationFactory<Program>
     {
         builder.UseEnvironment("Production");
         builder.UseSetting("ConnectionStrings:DefaultConnection", $"Data Source={Path.Combine(Dir, "test.db")}");
+        builder.ConfigureServices(services => services.ConfigureAll<HttpClientFactoryOptions>(options =>
+            options.HttpMessageHandlerBuilderActions.Add(handlers => handlers.AdditionalHandlers.Add(new PaidNextPay()))));
     }
+
+    /// <summary>
+    /// What the stand-in of the SMS gateway ("sms") or of Expo ("push") received.
+    /// </summary>
+    public async Task<JsonElement[]> Received(string what) =>
+        await new HttpClient().GetFromJsonAsync<JsonElement[]>(Services.GetRequiredService<IConfiguration>()["Gateways:IpPanel"] + "/" + what);
+
+    public async Task<string> SmsCode(string phone) =>
+        (await Received("sms")).Last(s => s.GetProperty("recipient").GetString() == phone).GetProperty("variables").GetProperty("verifyCode").GetString();
+
+    /// <summary>
+    /// The last mail the mail stand-in kept for this address.
+    /// </summary>
+    public static string Mail(string to) => Directory.GetFiles(Environment.GetEnvironmentVariable("STUB_MAIL_DIR"))
+        .Order().Select(File.ReadAllText).Last(m => m.StartsWith($"To: {to}\n"));
+
+    public static string MailCode(string to) => Regex.Match(Mail(to), @"\d{6}").Value;
 
     public HttpClient Http() => CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
 
@@ -59,10 +83,32 @@ public class AppFixture : WebApplicationFactory<Program>
         return answer.GetProperty("data").GetString();
     }
 
+    /// <summary>
+    /// A page's HTML with the character references that Razor writes for Persian text decoded.
+    /// </summary>
+    public async Task<string> Page(string url) => WebUtility.HtmlDecode(await Http().GetStringAsync(url));
+
     public static async Task<JsonElement> Json(HttpResponseMessage response)
     {
         Assert.True(response.IsSuccessStatusCode, $"{(int)response.StatusCode} {await response.Content.ReadAsStringAsync()}");
         return await response.Content.ReadFromJsonAsync<JsonElement>();
+    }
+}
+
+/// <summary>
+/// Answers "paid" to the NextPay verify of a trans_id that a test put in Paid; every other call goes
+/// on to the stand-in, which never answers paid.
+/// </summary>
+public class PaidNextPay : DelegatingHandler
+{
+    public static readonly HashSet<string> Paid = [];
+
+    protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+    {
+        if (request.RequestUri.AbsolutePath == "/nx/gateway/verify"
+            && Paid.Contains(JsonDocument.Parse(await request.Content.ReadAsStringAsync(cancellationToken)).RootElement.GetProperty("trans_id").GetString()))
+            return new HttpResponseMessage(HttpStatusCode.OK) { Content = JsonContent.Create(new { code = 0 }) };
+        return await base.SendAsync(request, cancellationToken);
     }
 }
 

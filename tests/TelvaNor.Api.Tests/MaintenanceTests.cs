@@ -48,6 +48,8 @@ public class MaintenanceTests
         Assert.EndsWith("aded to video order", await Get("/aa"));
         await Get("/seed");
         Assert.Equal([1, 2, 5], Educations("09120000004"));
+        Assert.StartsWith("send sms to users ", await Get("/qwe"));
+        Assert.Contains(await app.Received("sms"), s => s.GetProperty("recipient").GetString() == "09120000004" && s.GetProperty("pattern").GetString() == "WELCOME_PATTERN_CODE");
     }
 
     [Fact]
