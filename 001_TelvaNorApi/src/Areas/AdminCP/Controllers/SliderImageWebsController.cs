@@ -102,7 +102,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
             // The file is deleted before SaveChangesAsync. If saving fails, the row remains but
             // its image file is gone.
             _context.WebSliderImage.Remove(sliderImageWeb);
-            _saveFile.DeleteFIle("AcademyImage", sliderImageWeb.Image);
+            _saveFile.DeleteFIle(sliderImageWeb.Image, "AcademyImage");
             await _context.SaveChangesAsync();
             return RedirectToAction(nameof(Index));
         }
