@@ -56,7 +56,7 @@ app.MapPost("/--/api/v2/push/send", (JsonObject body) =>
 app.MapGet("/push", () => pushes);
 
 // Market-price pages. In quotes.txt "# <path>" starts a page, "## <kind> <attributes>" a table of
-// it, and every other line is a row with its cells separated by "|". The markup keeps a whitespace
+// it, "//" a comment, and every other line is a row with its cells separated by "|". The markup keeps a whitespace
 // text node between elements, as the pages do, except between the rows of a "packed" table.
 var pages = new Dictionary<string, string>();
 string page = null, table = null, rows = null;
@@ -74,7 +74,7 @@ void CloseTable()
     };
     table = null;
 }
-foreach (var line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "quotes.txt")).Where(l => l.Trim() != ""))
+foreach (var line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "quotes.txt")).Where(l => l.Trim() != "" && !l.StartsWith("//")))
 {
     if (line.StartsWith("## ") || line.StartsWith("# ")) CloseTable();
     if (line.StartsWith("## ")) (table, rows) = (line[3..], "");
