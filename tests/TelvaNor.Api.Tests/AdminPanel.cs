@@ -39,6 +39,9 @@ public static class AdminPanel
         return await client.PostAsync(action, form);
     }
 
+    /// <summary>
+    /// A page's HTML with the character references that Razor writes for Persian text decoded.
+    /// </summary>
     public static async Task<string> Page(this HttpClient client, string url) => WebUtility.HtmlDecode(await client.GetStringAsync(url));
 
     public static string Media(this AppFixture app, string folder, string file) =>

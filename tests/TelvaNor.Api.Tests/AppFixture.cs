@@ -83,10 +83,7 @@ public class AppFixture : WebApplicationFactory<Program>
         return answer.GetProperty("data").GetString();
     }
 
-    /// <summary>
-    /// A page's HTML with the character references that Razor writes for Persian text decoded.
-    /// </summary>
-    public async Task<string> Page(string url) => WebUtility.HtmlDecode(await Http().GetStringAsync(url));
+    public Task<string> Page(string url) => Http().Page(url);
 
     public static async Task<JsonElement> Json(HttpResponseMessage response)
     {
