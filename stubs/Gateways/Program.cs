@@ -11,6 +11,7 @@ var app = WebApplication.Create(args);
 var print = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 var sms = new ConcurrentQueue<object>();
 var pushes = new ConcurrentQueue<object>();
+var cryptoOrders = new ConcurrentQueue<object>();
 
 void Record(ConcurrentQueue<object> received, string what, object item)
 {
@@ -36,14 +37,17 @@ app.MapGet("/sms", () => sms);
 app.MapPost("/nx/gateway/token", () => Results.Ok(new { code = -1, trans_id = Guid.NewGuid().ToString() }));
 app.MapPost("/nx/gateway/verify", (JsonObject body) => Results.Ok(new { code = -2, trans_id = (string)body["trans_id"] }));
 
-// Bitrah: login hands out a fresh token, an order gets a reference and a pay address, and its
-// status is unpaid.
+// Bitrah: login hands out a fresh token, an order gets a reference, a trans_id and a pay address,
+// and its status is unpaid; GET /crypto lists the orders with what they were given.
 app.MapPost("/api/v1/authentication/login", () => Results.Ok(new { data = new { token = Guid.NewGuid().ToString("N") } }));
-app.MapPost("/api/v1/order/submit/wr", (HttpRequest request) =>
+app.MapPost("/api/v1/order/submit/wr", (HttpRequest request, JsonObject body) =>
 {
     var refId = Guid.NewGuid().ToString("N");
-    return Results.Ok(new { token = Guid.NewGuid().ToString("N"), redirectUrl = $"{request.Scheme}://{request.Host}/bitrah/{refId}", refId });
+    var order = new { orderId = body["order_id"]?.ToString(), refId, trans_id = Guid.NewGuid().ToString() };
+    Record(cryptoOrders, "crypto", order);
+    return Results.Ok(new { token = Guid.NewGuid().ToString("N"), redirectUrl = $"{request.Scheme}://{request.Host}/bitrah/{refId}", order.refId, order.trans_id });
 });
+app.MapGet("/crypto", () => cryptoOrders);
 app.MapPost("/api/v1/order/status/rd", (JsonObject body) => Results.Ok(new { refId = (string)body["refId"], status = "unpaid" }));
 
 // Expo push service: one ticket for each device token.

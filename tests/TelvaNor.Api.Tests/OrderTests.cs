@@ -97,7 +97,10 @@ public class OrderTests(AppFixture app)
     {
         var education = Add(new LearnCategory { Title = "crypto", Price = 300000 }, e => e.Id);
         var client = app.As(await app.SignIn("09360000005"));
-        await PayLink(client, "BuyWithCrypto", new { educationId = education });
-        Assert.False(app.Db(db => db.VideoOrders.Single(o => o.LearnCategoryId == education)).IsFinally);
+        var link = await PayLink(client, "BuyWithCrypto", new { educationId = education });
+        var order = app.Db(db => db.VideoOrders.Single(o => o.LearnCategoryId == education));
+        Assert.False(order.IsFinally);
+        Assert.Contains(await app.Received("crypto"), o => o.GetProperty("orderId").GetString() == order.Id.ToString()
+            && o.GetProperty("trans_id").GetString() == link);
     }
 }
