@@ -176,6 +176,9 @@ public class AdminTests(AppFixture app)
         Directory.CreateDirectory(Path.GetDirectoryName(app.Media("videos", "old.mp4")));
         File.WriteAllText(app.Media("videos", "old.mp4"), "old");
         var admin = await app.StaffSignIn();
+        var list = await admin.Page("/AdminCP/Videos");
+        Assert.Contains("target course", list);
+        Assert.Contains($"href=\"/AdminCP/Videos/Edit/{video}\"", list);
         Assert.Contains("target course", await admin.Page($"/AdminCP/Videos/Edit/{video}"));
 
         var saved = await admin.Submit($"/AdminCP/Videos/Edit/{video}", new() { ["Id"] = video.ToString(), ["Name"] = "lesson 1", ["Description"] = "d", ["CategoryId"] = education.ToString() }, null, "Video=new.mp4", "Image=cover.jpg");

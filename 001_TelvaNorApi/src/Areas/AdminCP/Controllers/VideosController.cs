@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.EntityFrameworkCore;
 using TelvaNor.Api.Data;
 using TelvaNor.Common.Services.SaveFile;
 using TelvaNor.Common.ViewModels.Videos;
@@ -24,6 +25,13 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         {
             _context = context;
             _saveFile = saveFile;
+        }
+
+        // GET: AdminCP/Videos
+        public async Task<IActionResult> Index()
+        {
+            ViewBag.educations = await _context.LearnCategories.ToDictionaryAsync(c => c.Id, c => c.Title);
+            return View(await _context.Videos.ToListAsync());
         }
 
         // GET: AdminCP/Videos/Edit/5
