@@ -45,6 +45,10 @@ public class AccountTests(AppFixture app)
     public async Task EmailAccountIsVerifiedByMailAndSignsInWithItsFirstCode()
     {
         const string email = "reza@mail.example";
+        var malformed = await app.Http().PostAsJsonAsync("/api/Account/RegisterWithEmail", new { name = "Reza", family = "M", email = "svcbad123" });
+        var errors = (await malformed.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errors");
+        Assert.Equal("ایمیل وارد شده معتبر نمی باشد", errors.GetProperty("Email")[0].GetString());
+        Assert.False(app.Db(db => db.Users.Any(u => u.Email == "svcbad123")));
         Assert.True((await Post("RegisterWithEmail", new { name = "Reza", family = "M", email })).GetProperty("isSuccess").GetBoolean());
         var password = AppFixture.MailCode(email);
         var unconfirmed = await Post("LoginWithEmail", new { email, password });
@@ -64,8 +68,9 @@ public class AccountTests(AppFixture app)
         ExpireCode(email);
         Assert.True((await Post("ResendCodeEmail", new { email })).GetProperty("isSuccess").GetBoolean());
 
-        Assert.True((await Post("ResetPasswordEmail", new { email })).GetProperty("isSuccess").GetBoolean());
-        var reset = await Post("ResetPasswordVerifyEmail", new { email, code = AppFixture.MailCode(email), password = "Reset12" });
+        var typed = email.ToUpper();
+        Assert.True((await Post("ResetPasswordEmail", new { email = typed })).GetProperty("isSuccess").GetBoolean());
+        var reset = await Post("ResetPasswordVerifyEmail", new { email = typed, code = AppFixture.MailCode(typed), password = "Reset12" });
         Assert.True(reset.GetProperty("isSuccess").GetBoolean());
     }
 

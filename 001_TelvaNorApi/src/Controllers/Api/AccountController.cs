@@ -143,7 +143,7 @@ namespace TelvaNor.Api.Controllers.Api
 
                 if (userExists)
                 {
-                    var user = _userManager.Users.First(u => u.Email == request.Email);
+                    var user = _userManager.Users.First(u => u.NormalizedEmail == request.Email.ToLower());
                     var loginCode = RandomNumberGenerator.GetInt32(100000, 999999).ToString();
                     user.LoginCode = loginCode;
                     user.ExpireLoginCode = DateTime.Now.AddMinutes(2);
@@ -178,7 +178,7 @@ namespace TelvaNor.Api.Controllers.Api
 
                 if (userExists)
                 {
-                    var user = _userManager.Users.First(u => u.Email == request.Email);
+                    var user = _userManager.Users.First(u => u.NormalizedEmail == request.Email.ToLower());
 
                     if (await _userManager.IsLockedOutAsync(user))
                     {

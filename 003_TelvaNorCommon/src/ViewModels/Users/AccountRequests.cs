@@ -87,6 +87,7 @@ namespace TelvaNor.Common.ViewModels.Users
 
         [DisplayName("ایمیل")]
         [Required(ErrorMessage = "لطفا {0} را وارد کنید")]
+        [EmailAddress(ErrorMessage = "ایمیل وارد شده معتبر نمی باشد")]
         public string Email { get; set; }
     }
 
