@@ -37,7 +37,8 @@ public class UserTests(AppFixture app)
             var user = db.Users.Find(id);
             user.ExpireActivationTime = DateTime.Now.AddDays(-1);
             user.IsActive = true;
-            db.Add(new UserOrder { UserAppId = id, Package = new Package { DayCount = 10 }, FinishDate = DateTime.Now.AddDays(10).AddHours(1) });
+            db.Add(new UserOrder { UserAppId = id, Package = new Package { DayCount = 10 }, FinishDate = DateTime.Now.AddDays(10).AddHours(1), IsFinally = true });
+            db.Add(new UserOrder { UserAppId = id, Package = new Package { DayCount = 90 }, FinishDate = DateTime.Now.AddDays(90).AddHours(1) });
             return 0;
         });
 

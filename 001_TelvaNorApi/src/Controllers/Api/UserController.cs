@@ -105,7 +105,7 @@ namespace TelvaNor.Api.Controllers.Api
             }
             var orders =
                _context.UserOrders.Include(u => u.Package)
-                   .Where(u => u.UserAppId == user.Id && u.FinishDate > DateTime.Now).Select(u=>u.FinishDate).ToList();
+                   .Where(u => u.UserAppId == user.Id && u.IsFinally && u.FinishDate > DateTime.Now).Select(u=>u.FinishDate).ToList();
             int dayCount = 0;
             foreach (var order in orders)
             {
