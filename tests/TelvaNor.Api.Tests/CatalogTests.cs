@@ -1,4 +1,5 @@
 using System.Net.Http.Json;
+using System.Text.Json;
 using TelvaNor.Common.Entities.LearnCategories;
 using TelvaNor.Common.Entities.User;
 using TelvaNor.Common.Entities.Videos;
@@ -26,6 +27,7 @@ public class CatalogTests(AppFixture app)
         Assert.Contains(all.EnumerateArray(), c => c.GetProperty("title").GetString() == "catalog");
         var videos = await AppFixture.Json(await app.Http().PostAsync($"/api/Categories/GetAllVideos?categoryId={id}", null));
         Assert.Equal(["c1", "c2"], videos.EnumerateArray().Select(v => v.GetProperty("name").GetString()).Order());
+        Assert.All(videos.EnumerateArray(), v => Assert.Equal(JsonValueKind.Null, v.GetProperty("videoSrc").ValueKind));
     }
 
     [Fact]
@@ -37,6 +39,7 @@ public class CatalogTests(AppFixture app)
         var videos = await AppFixture.Json(await app.Http().GetAsync("/api/Education/GetAllVideos"));
         var video = videos.GetProperty("data").EnumerateArray().Single(v => v.GetProperty("categoryId").GetInt32() == id);
         Assert.EndsWith("/Media/coverImages/e1.jpg", video.GetProperty("coverImageSrc").GetString());
+        Assert.Equal(JsonValueKind.Null, video.GetProperty("video").ValueKind);
 
         var client = app.As(await app.SignIn("09300000001"));
         var request = new { educationId = id, videoId = video.GetProperty("id").GetInt32() };
@@ -46,5 +49,12 @@ public class CatalogTests(AppFixture app)
         app.Db(db => db.Add(new UserInVideos { LearnCategoryId = id, UserId = db.Users.Single(u => u.UserName == "09300000001").Id }));
         var detail = await AppFixture.Json(await client.PostAsJsonAsync("/api/Education/GetDetailVideo", request));
         Assert.EndsWith("/Media/videos/e1.mp4", detail.GetProperty("data").GetProperty("videoSrc").GetString());
+        var mine = await AppFixture.Json(await client.GetAsync("/api/Education/GetAllVideos"));
+        Assert.Equal("e1.mp4", mine.GetProperty("data").EnumerateArray().Single(v => v.GetProperty("categoryId").GetInt32() == id).GetProperty("video").GetString());
+
+        var notBought = NewEducation("not bought", "n1");
+        var otherVideo = app.Db(db => db.Videos.Single(v => v.LearnCategoryId == notBought).Id);
+        var other = await AppFixture.Json(await client.PostAsJsonAsync("/api/Education/GetDetailVideo", new { educationId = id, videoId = otherVideo }));
+        Assert.False(other.GetProperty("isSuccess").GetBoolean());
     }
 }

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using TelvaNor.Api.Data;
@@ -25,6 +26,8 @@ namespace TelvaNor.Api.Controllers.Api
         }
 
         [HttpPost]
+        [Authorize(AuthenticationSchemes = "Bearer")]
+        [AllowAnonymous]
         public IActionResult GetAllVideos(int? categoryId)
         {
             var query = _context.Videos.AsQueryable();
@@ -35,6 +38,11 @@ namespace TelvaNor.Api.Controllers.Api
             }
 
             var data = query.ToList();
+
+            // The source of a video is given only to the buyers of its education.
+            var userId = User.Claims.ElementAtOrDefault(1)?.Value;
+            var bought = _context.UserInVideos.Where(u => u.UserId == userId).Select(u => u.LearnCategoryId).ToList();
+            data.Where(v => !bought.Contains(v.LearnCategoryId)).ToList().ForEach(v => v.VideoSrc = null);
 
             return Ok(data);
         }

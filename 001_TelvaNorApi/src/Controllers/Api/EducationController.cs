@@ -46,7 +46,8 @@ namespace TelvaNor.Api.Controllers.Api
         [AllowAnonymous]
         public IActionResult GetAllVideos()
         {
-            
+            // The source of a video is given only to the buyers of its education.
+            var userId = User.Claims.ElementAtOrDefault(1)?.Value;
 
             var videos = _context.Videos.Select(v => new VideoApiModel()
             {
@@ -55,7 +56,7 @@ namespace TelvaNor.Api.Controllers.Api
                 Description = v.Description,
                 CategoryId = v.LearnCategoryId,
                 CoverImageSrc = $"{Request.Scheme}://{Request.Host}/Media/coverImages/" + v.CoverSrc,
-                Video = v.VideoSrc
+                Video = _context.UserInVideos.Any(u => u.LearnCategoryId == v.LearnCategoryId && u.UserId == userId) ? v.VideoSrc : null
             }).ToList();
 
             return Ok(new ResultDto<System.Collections.Generic.List<VideoApiModel>>()
@@ -91,7 +92,7 @@ namespace TelvaNor.Api.Controllers.Api
                     IsSuccess = false
                 });
 
-            var video = _context.Videos.FirstOrDefault(v => v.Id == model.VideoId);
+            var video = _context.Videos.FirstOrDefault(v => v.Id == model.VideoId && v.LearnCategoryId == model.EducationId);
 
             if(video == null)
                 return Ok(new ResultDto()
