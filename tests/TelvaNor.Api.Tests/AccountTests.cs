@@ -42,15 +42,15 @@ public class AccountTests(AppFixture app)
     }
 
     [Fact]
-    public async Task EmailAccountIsVerifiedByMailAndSignsInWithItsFirstCode()
+    public async Task EmailAccountIsVerifiedByMailAndSignsInWithItsPassword()
     {
         const string email = "reza@mail.example";
         var malformed = await app.Http().PostAsJsonAsync("/api/Account/RegisterWithEmail", new { name = "Reza", family = "M", email = "svcbad123" });
         var errors = (await malformed.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errors");
         Assert.Equal("ایمیل وارد شده معتبر نمی باشد", errors.GetProperty("Email")[0].GetString());
         Assert.False(app.Db(db => db.Users.Any(u => u.Email == "svcbad123")));
-        Assert.True((await Post("RegisterWithEmail", new { name = "Reza", family = "M", email })).GetProperty("isSuccess").GetBoolean());
-        var password = AppFixture.MailCode(email);
+        const string password = "Chosen12";
+        Assert.True((await Post("RegisterWithEmail", new { name = "Reza", family = "M", email, password })).GetProperty("isSuccess").GetBoolean());
         var unconfirmed = await Post("LoginWithEmail", new { email, password });
         Assert.Equal("needToVerifyEmail", unconfirmed.GetProperty("data").GetString());
 
@@ -63,7 +63,7 @@ public class AccountTests(AppFixture app)
     public async Task EmailCodeIsResentAfterItExpiresAndResetsThePassword()
     {
         const string email = "mina@mail.example";
-        await Post("RegisterWithEmail", new { name = "Mina", family = "S", email });
+        await Post("RegisterWithEmail", new { name = "Mina", family = "S", email, password = "Pass123" });
         Assert.False((await app.Http().PostAsJsonAsync("/api/Account/ResendCodeEmail", new { email })).IsSuccessStatusCode);
         ExpireCode(email);
         Assert.True((await Post("ResendCodeEmail", new { email })).GetProperty("isSuccess").GetBoolean());
@@ -78,11 +78,16 @@ public class AccountTests(AppFixture app)
     public async Task WrongCodesLockTheAccountAndAnExpiredCodeIsRefused()
     {
         const string email = "lock@mail.example";
-        await Post("RegisterWithEmail", new { name = "L", family = "K", email });
+        await Post("RegisterWithEmail", new { name = "L", family = "K", email, password = "Pass123" });
         var code = AppFixture.MailCode(email);
         for (var i = 0; i < 5; i++)
             Assert.False((await Post("VerifyEmail", new { email, code = "000000" })).GetProperty("isSuccess").GetBoolean());
         Assert.Contains("تعداد دفعات", (await Post("VerifyEmail", new { email, code })).GetProperty("message").GetString());
+
+        await app.NewUser(new() { UserName = "09350000004", PhoneNumber = "09350000004", PhoneNumberConfirmed = true });
+        for (var i = 0; i < 5; i++)
+            await Post("Login", new { phoneNumber = "09350000004", password = "Guess99" });
+        Assert.False((await Post("Login", new { phoneNumber = "09350000004", password = "Pass123" })).GetProperty("isSuccess").GetBoolean());
 
         const string phone = "09350000003";
         await Post("Register", new { name = "E", family = "X", phoneNumber = phone, password = "Pass123" });

@@ -200,7 +200,7 @@ namespace TelvaNor.Api.Controllers.Api
                             });
                         }
 
-                        user.PhoneNumberConfirmed = true;
+                        user.EmailConfirmed = true;
                         user.LoginCode = string.Empty;
 
                         var token = await _userManager.GeneratePasswordResetTokenAsync(user);
@@ -377,7 +377,7 @@ namespace TelvaNor.Api.Controllers.Api
                         });
                     }
 
-                    var result = await _signInManager.CheckPasswordSignInAsync(user, model.Password, false);
+                    var result = await _signInManager.CheckPasswordSignInAsync(user, model.Password, true);
 
                     if (result.Succeeded)
                     {
@@ -477,7 +477,7 @@ namespace TelvaNor.Api.Controllers.Api
                     NormalizedEmail = model.Email.ToLower(),
                     LoginCode = loginCode.ToString(),
                     ExpireLoginCode = DateTime.Now.AddMinutes(2)
-                }, loginCode.ToString());
+                }, model.Password);
 
                 if (result.Succeeded)
                 {
@@ -493,7 +493,11 @@ namespace TelvaNor.Api.Controllers.Api
                 }
             }
 
-            return Ok(model);
+            return Ok(new ResultDto<string>
+            {
+                Message = "کاربر گرامی خطایی رخ داد!",
+                IsSuccess = false
+            });
         }
 
         [HttpPost]
@@ -613,7 +617,7 @@ namespace TelvaNor.Api.Controllers.Api
                 if (verifyEmail)
                 {
                     // 3 - login
-                    var result = await _signInManager.CheckPasswordSignInAsync(user, model.Password, false);
+                    var result = await _signInManager.CheckPasswordSignInAsync(user, model.Password, true);
 
                     if (result.Succeeded)
                     {

@@ -89,6 +89,10 @@ namespace TelvaNor.Common.ViewModels.Users
         [Required(ErrorMessage = "لطفا {0} را وارد کنید")]
         [EmailAddress(ErrorMessage = "ایمیل وارد شده معتبر نمی باشد")]
         public string Email { get; set; }
+
+        [DisplayName("کلمه عبور")]
+        [Required(ErrorMessage = "لطفا {0} را وارد کنید")]
+        public string Password { get; set; }
     }
 
     public class VerifyWithEmailViewModel
