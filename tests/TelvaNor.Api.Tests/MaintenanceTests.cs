@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using TelvaNor.Common.Entities.LearnCategories;
 using TelvaNor.Common.Entities.Orders;
@@ -12,6 +13,7 @@ namespace TelvaNor.Api.Tests;
 public class MaintenanceTests
 {
     readonly AppFixture app;
+    HttpClient admin;
 
     /// <summary>
     /// The endpoints put users into the educations with these fixed ids.
@@ -27,7 +29,9 @@ public class MaintenanceTests
         });
     }
 
-    async Task<string> Get(string url) => await (await app.Http().GetAsync(url)).Content.ReadAsStringAsync();
+    async Task<string> Get(string url) => await (await (admin ??= await app.StaffSignIn()).GetAsync(url)).Content.ReadAsStringAsync();
+
+    string Password => app.Services.GetRequiredService<IConfiguration>()["Maintenance:Password"];
 
     int[] Educations(string userName) => app.Db(db =>
     {
@@ -39,7 +43,7 @@ public class MaintenanceTests
     public async Task EndpointsPutUsersIntoEducations()
     {
         Assert.Equal("added user in prj", await Get("/saa"));
-        var login = await AppFixture.Json(await app.Http().PostAsJsonAsync("/api/Account/Login", new { phoneNumber = "09120000001", password = "123456" }));
+        var login = await AppFixture.Json(await app.Http().PostAsJsonAsync("/api/Account/Login", new { phoneNumber = "09120000001", password = Password }));
         Assert.True(login.GetProperty("isSuccess").GetBoolean());
         Assert.Equal([3, 5], Educations("09120000001"));
         Assert.Equal("added user in prj ", await Get("/dsa"));
@@ -60,6 +64,9 @@ public class MaintenanceTests
         await app.NewUser(new UserApp { UserName = "EmployeeTest@example.com", Email = "EmployeeTest@example.com" });
         await app.NewUser(new UserApp { UserName = "EmployeeTest2@example.com", Email = "EmployeeTest2@example.com" });
         app.Db(db => db.Add(new UserOrder { UserAppId = "x", Package = new() }));
+        foreach (var url in new[] { "/rssOrders", "/ssw", "/ssd", "/rss" })
+            Assert.StartsWith("/AdminCP/Account/Login", (await app.Http().GetAsync(url)).Headers.Location.AbsolutePath);
+        Assert.True(app.Db(db => db.UserOrders.Any()));
 
         Assert.Equal("added user in prj", await Get("/ess"));
         Assert.Equal("added", await Get("/rss"));
@@ -67,12 +74,12 @@ public class MaintenanceTests
         Assert.Equal("data set", await Get("/ssw"));
         Assert.StartsWith("data reset orders ", await Get("/rssOrders"));
         Assert.Equal("updated data in git", await Get("/updated"));
-        Assert.Equal(HttpStatusCode.NoContent, (await app.Http().GetAsync("/ssd")).StatusCode);
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync("/ssd")).StatusCode);
 
         using var scope = app.Services.CreateScope();
         var users = scope.ServiceProvider.GetRequiredService<UserManager<UserApp>>();
-        Assert.True(await users.CheckPasswordAsync(await users.FindByEmailAsync("first.user@mail.example"), "123456"));
-        Assert.True(await users.CheckPasswordAsync(await users.FindByEmailAsync("second.user@mail.example"), "123456"));
+        Assert.True(await users.CheckPasswordAsync(await users.FindByEmailAsync("first.user@mail.example"), Password));
+        Assert.True(await users.CheckPasswordAsync(await users.FindByEmailAsync("second.user@mail.example"), Password));
         Assert.Null(await users.FindByNameAsync("09120000003"));
         Assert.True(await users.IsInRoleAsync(await users.FindByEmailAsync("EmployeeTest@example.com"), "Employee"));
         Assert.False(app.Db(db => db.UserOrders.Any()));

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -67,6 +68,7 @@ namespace TelvaNor.Api.Controllers
 
         
         [HttpGet("/rssOrders")]
+        [Authorize(Roles = "Admin")]
         public async Task<IActionResult> Rep()
         {
             //ریست کردن سفارشات
@@ -81,6 +83,7 @@ namespace TelvaNor.Api.Controllers
             
         }
         [HttpGet("/ssw")]
+        [Authorize(Roles = "Admin")]
         public async Task<IActionResult> SetEmp()
         {
             
@@ -102,6 +105,7 @@ namespace TelvaNor.Api.Controllers
             foreach (var item in emp)
             {
                 var user=await _userManager.FindByEmailAsync(item.Eamail);
+                if (user == null) continue;
                 var res=await _userManager.AddToRoleAsync(user,"Employee");
                 System.Console.WriteLine(res);
                 

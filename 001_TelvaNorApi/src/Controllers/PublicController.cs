@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Configuration;
 using TelvaNor.Api.Data;
 using TelvaNor.Common;
 using TelvaNor.Common.Entities;
@@ -15,21 +17,26 @@ using TelvaNor.Common.Services.SmSSender;
 namespace TelvaNor.Api.Controllers
 {
     [ApiExplorerSettings(IgnoreApi = true)]
+    [Authorize(Roles = "Admin")]
     public class PublicController : Controller
     {
         private readonly DataBaseContext _context;
         private readonly UserManager<UserApp> _manager;
+        private readonly string _password;
 
-        public PublicController(DataBaseContext context, UserManager<UserApp> manager)
+        public PublicController(DataBaseContext context, UserManager<UserApp> manager, IConfiguration config)
         {
             _context = context;
             _manager = manager;
+            // The password that these endpoints give to the accounts they make or reset.
+            _password = config["Maintenance:Password"];
         }
         [HttpGet("/aa")]
         public async Task<IActionResult> Index()
         {
             var counter = 0;
-            var orderedUser = _context.VideoOrders.Where(c => c.IsFinally && c.LearnCategoryId == 3).ToList();
+            var orderedUser = _context.VideoOrders.Where(c => c.IsFinally && c.LearnCategoryId == 3
+                && !_context.UserInVideos.Any(u => u.UserId == c.UserAppId && u.LearnCategoryId == 5)).ToList();
             foreach (var videoOrder in orderedUser)
             {
                 counter++;
@@ -93,7 +100,7 @@ namespace TelvaNor.Api.Controllers
                         LearnCategoryId = 2,
                         UserId = videoOrder.Id
                     }
-                });
+                }.Where(v => !_context.UserInVideos.Any(u => u.UserId == v.UserId && u.LearnCategoryId == v.LearnCategoryId)));
 
                 await _context.SaveChangesAsync();
                 Console.ForegroundColor = ConsoleColor.Green;
@@ -132,7 +139,7 @@ namespace TelvaNor.Api.Controllers
                         PhoneNumber = user.PhoneNumber
                     };
 
-                    var resultUser = await _manager.CreateAsync(newUser, "123456");
+                    var resultUser = await _manager.CreateAsync(newUser, _password);
                     if (resultUser.Succeeded)
                     {
                         var newOder = new VideoOrder()
@@ -165,13 +172,18 @@ namespace TelvaNor.Api.Controllers
 
                         await _context.SaveChangesAsync();
                     }
+                    else
+                    {
+                        return Content(resultUser.ToString());
+                    }
 
                     Console.WriteLine(" user add in Education moghadamati");
                 }
                 else
                 {
                     var resetToken = await _manager.GeneratePasswordResetTokenAsync(_user);
-                    var resPass = await _manager.ResetPasswordAsync(_user, resetToken, "123456");
+                    var resPass = await _manager.ResetPasswordAsync(_user, resetToken, _password);
+                    if (!resPass.Succeeded) return Content(resPass.ToString());
                     Console.WriteLine(" reset pass success fully");
                     var newOder = new VideoOrder()
                     {
@@ -185,8 +197,11 @@ namespace TelvaNor.Api.Controllers
                         LearnCategoryId = 5,
                         UserId = _user.Id
                     };
-                    _context.VideoOrders.Add(newOder);
-                    _context.UserInVideos.Add(newUserInEducation);
+                    if (!_context.UserInVideos.Any(c => c.UserId == _user.Id && c.LearnCategoryId == 5))
+                    {
+                        _context.VideoOrders.Add(newOder);
+                        _context.UserInVideos.Add(newUserInEducation);
+                    }
 
                     var newOder2 = new VideoOrder()
                     {
@@ -200,8 +215,11 @@ namespace TelvaNor.Api.Controllers
                         LearnCategoryId = 3,
                         UserId = _user.Id
                     };
-                    _context.VideoOrders.Add(newOder2);
-                    _context.UserInVideos.Add(newUserInEducation2);
+                    if (!_context.UserInVideos.Any(c => c.UserId == _user.Id && c.LearnCategoryId == 3))
+                    {
+                        _context.VideoOrders.Add(newOder2);
+                        _context.UserInVideos.Add(newUserInEducation2);
+                    }
                     await _context.SaveChangesAsync();
                     Console.WriteLine($"{user.PhoneNumber} user exist add to educations");
                 }
@@ -236,7 +254,7 @@ namespace TelvaNor.Api.Controllers
                         EmailConfirmed = true
                     };
 
-                    var resultUser = await _manager.CreateAsync(newUser, "123456");
+                    var resultUser = await _manager.CreateAsync(newUser, _password);
                     if (resultUser.Succeeded)
                     {
                         var newOder = new VideoOrder()
@@ -269,13 +287,18 @@ namespace TelvaNor.Api.Controllers
                         _context.UserInVideos.Add(newUserInEducation);
                         await _context.SaveChangesAsync();
                     }
+                    else
+                    {
+                        return Content(resultUser.ToString());
+                    }
 
                     Console.WriteLine(" user add in Education moghadamati");
                 }
                 else
                 {
                     var resetToken = await _manager.GeneratePasswordResetTokenAsync(_user);
-                    var resPass = await _manager.ResetPasswordAsync(_user, resetToken, "123456");
+                    var resPass = await _manager.ResetPasswordAsync(_user, resetToken, _password);
+                    if (!resPass.Succeeded) return Content(resPass.ToString());
                     Console.WriteLine(" reset pass success fully");
                     var newOder = new VideoOrder()
                     {
@@ -301,11 +324,17 @@ namespace TelvaNor.Api.Controllers
                         LearnCategoryId = 3,
                         UserId = _user.Id
                     };
-                    _context.VideoOrders.Add(newOder);
+                    if (!_context.UserInVideos.Any(c => c.UserId == _user.Id && c.LearnCategoryId == 5))
+                    {
+                        _context.VideoOrders.Add(newOder);
+                        _context.UserInVideos.Add(newUserInEducation);
+                    }
 
-                    _context.VideoOrders.Add(newOder2);
-                    _context.UserInVideos.Add(newUserInEducation2);
-                    _context.UserInVideos.Add(newUserInEducation);
+                    if (!_context.UserInVideos.Any(c => c.UserId == _user.Id && c.LearnCategoryId == 3))
+                    {
+                        _context.VideoOrders.Add(newOder2);
+                        _context.UserInVideos.Add(newUserInEducation2);
+                    }
                     await _context.SaveChangesAsync();
                     Console.WriteLine($"{user.PhoneNumber} user exist add to educations");
                 }
@@ -361,7 +390,8 @@ namespace TelvaNor.Api.Controllers
                 if (_user != null)
                 {
                     var resetToken = await _manager.GeneratePasswordResetTokenAsync(_user);
-                    var resPass = await _manager.ResetPasswordAsync(_user, resetToken, "123456");
+                    var resPass = await _manager.ResetPasswordAsync(_user, resetToken, _password);
+                    if (!resPass.Succeeded) return Content(resPass.ToString());
                     Console.WriteLine(" reset pass success fully");
                 }
                 else
@@ -420,7 +450,7 @@ namespace TelvaNor.Api.Controllers
                     PhoneNumber = user.PhoneNumber
                 };
 
-                var resultUser = await _manager.CreateAsync(newUser, "123456");
+                var resultUser = await _manager.CreateAsync(newUser, _password);
                 if (resultUser.Succeeded)
                 {
                     var newOder = new VideoOrder()
@@ -439,13 +469,18 @@ namespace TelvaNor.Api.Controllers
                     _context.UserInVideos.Add(newUserInEducation);
                     await _context.SaveChangesAsync();
                 }
+                else
+                {
+                    return Content(resultUser.ToString());
+                }
 
                 Console.WriteLine(" user add in Education moghadamati");
             }
             else
             {
                 var resetToken = await _manager.GeneratePasswordResetTokenAsync(_user);
-                var resPass = await _manager.ResetPasswordAsync(_user, resetToken, "123456");
+                var resPass = await _manager.ResetPasswordAsync(_user, resetToken, _password);
+                if (!resPass.Succeeded) return Content(resPass.ToString());
 
                 Console.WriteLine(" reset pass success fully");
                 var orderList = _context.VideoOrders.Where(c => c.UserAppId == _user.Id);
