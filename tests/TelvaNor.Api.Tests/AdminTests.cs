@@ -30,6 +30,10 @@ public class AdminTests(AppFixture app)
         var created = await admin.Submit("/AdminCP/Employee/Create", new() { ["Name"] = "Sima", ["Family"] = "T", ["Email"] = "sima@staff.example", ["Password"] = "Staff123", ["ConfirmPassword"] = "Staff123" });
         Assert.Equal(HttpStatusCode.Redirect, created.StatusCode);
         Assert.Contains("sima@staff.example", await admin.Page("/AdminCP/Employee"));
+        var customer = await app.NewUser(new() { UserName = "taken@staff.example", Email = "taken@staff.example" });
+        var taken = await admin.Submit("/AdminCP/Employee/Create", new() { ["Name"] = "T", ["Family"] = "T", ["Email"] = "taken@staff.example", ["Password"] = "Staff123", ["ConfirmPassword"] = "Staff123" });
+        Assert.Equal(HttpStatusCode.OK, taken.StatusCode);
+        Assert.DoesNotContain(customer.Id, app.Db(db => db.UserRoles.Select(r => r.UserId).ToList()));
 
         var employee = await app.StaffSignIn("sima@staff.example", "Staff123");
         Assert.Equal(HttpStatusCode.OK, (await employee.GetAsync("/AdminCP/TelvaNor")).StatusCode);
@@ -105,6 +109,7 @@ public class AdminTests(AppFixture app)
         var fields = typeof(TelvaNor.Common.ViewModels.HomeDatas.HomeDataViewModel).GetProperties()
             .Where(p => p.PropertyType == typeof(string)).ToDictionary(p => p.Name, p => p.Name + " text");
         fields["Id"] = app.Db(db => db.HomeData.Select(h => h.Id).FirstOrDefault()).ToString();
+        Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsync("/AdminCP/HomeManagment", new FormUrlEncodedContent(fields))).StatusCode);
         var saved = await admin.Submit("/AdminCP/HomeManagment", fields, null, "ImageTop=top.jpg", "Sec3Image2=s3.jpg", "VideoSrc=intro.mp4");
         Assert.Equal("/", saved.Headers.Location.OriginalString);
 

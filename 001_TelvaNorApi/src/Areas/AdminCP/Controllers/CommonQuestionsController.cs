@@ -144,6 +144,10 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         public async Task<IActionResult> DeleteConfirmed(int id)
         {
             var commonQuestion = await _context.CommonQuestions.FindAsync(id);
+            if (commonQuestion == null)
+            {
+                return NotFound();
+            }
             _context.CommonQuestions.Remove(commonQuestion);
             await _context.SaveChangesAsync();
             return RedirectToAction(nameof(Index));

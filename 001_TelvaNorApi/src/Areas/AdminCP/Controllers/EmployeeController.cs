@@ -35,9 +35,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         {
             if (ModelState.IsValid)
             {
-                // The result of CreateAsync is not checked, so a rejected password or duplicate
-                // email still proceeds to the role assignment below.
-                await _userManager.CreateAsync(new UserApp {
+                var result = await _userManager.CreateAsync(new UserApp {
                     Email=model.Email,
                     Family=model.Family,
                     Name=model.Name,
@@ -47,8 +45,18 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
                     NormalizedEmail=model.Email.ToUpper()
                 }, model.Password);
 
+                // A rejected password or a taken email goes back to the form with the reasons.
+                if (!result.Succeeded)
+                {
+                    foreach (var error in result.Errors)
+                    {
+                        ModelState.AddModelError("", error.Description);
+                    }
+                    return View(model);
+                }
+
                 // The user is looked up again by name because the role must be added to the stored
-                // user; if creation failed this returns null.
+                // user.
                 var user = await _userManager.FindByNameAsync(model.Email);
                await _userManager.AddToRoleAsync(user, "Employee");
                 return RedirectToAction("Index");

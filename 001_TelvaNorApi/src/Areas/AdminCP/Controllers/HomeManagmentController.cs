@@ -75,6 +75,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> Index(HomeDataViewModel model)
         {
             if (ModelState.IsValid)
@@ -85,13 +86,12 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
 
                 if (current ==null)
                 {
+                    // The form's Id is taken only for a new row; a stored row keeps its own.
                     current = new HomeData();
+                    current.Id = model.Id;
                 }
 
 
-                // Id is copied from the form, so the posted Id must match the stored row for the
-                // update to target it.
-                current.Id = model.Id;
                 current.Title = model.Title;
                 current.Description = model.Description;
                 current.TitleSec1 = model.TitleSec1;

@@ -99,6 +99,10 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         public async Task<IActionResult> DeleteConfirmed(int id)
         {
             var sliderImageWeb = await _context.WebSliderImage.FindAsync(id);
+            if (sliderImageWeb == null)
+            {
+                return NotFound();
+            }
             // The file is deleted before SaveChangesAsync. If saving fails, the row remains but
             // its image file is gone.
             _context.WebSliderImage.Remove(sliderImageWeb);

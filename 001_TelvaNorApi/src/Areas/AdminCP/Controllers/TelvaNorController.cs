@@ -311,9 +311,12 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         [ValidateAntiForgeryToken]
         public async Task<IActionResult> DeleteConfirmed(int id)
         {
-            // If no signal has this id, FindAsync returns null and Remove throws instead of
-            // returning NotFound. The image file is not deleted and subscribers are not notified.
+            // The image file is not deleted and subscribers are not notified.
             var signal = await _context.Signal.FindAsync(id);
+            if (signal == null)
+            {
+                return NotFound();
+            }
             _context.Signal.Remove(signal);
             await _context.SaveChangesAsync();
             return RedirectToAction(nameof(Index));

@@ -184,9 +184,12 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         [ValidateAntiForgeryToken]
         public async Task<IActionResult> DeleteConfirmed(int id)
         {
-            // A missing id makes Remove throw on null rather than return NotFound. The slide's
-            // image file is left in the "Slider" folder.
+            // The slide's image file is left in the "Slider" folder.
             var homeSliderImage = await _context.TvSliderImages.FindAsync(id);
+            if (homeSliderImage == null)
+            {
+                return NotFound();
+            }
             _context.TvSliderImages.Remove(homeSliderImage);
             await _context.SaveChangesAsync();
             return RedirectToAction(nameof(Index));
