@@ -64,7 +64,15 @@ namespace TelvaNor.Api.Controllers.Api
                 user.Email = model.Email;
                 user.NormalizedEmail = model.Email.ToUpper();
                 user.PhoneNumber = model.PhoneNumber;
-                await _userManager.UpdateAsync(user);
+                var updated = await _userManager.UpdateAsync(user);
+                if (!updated.Succeeded)
+                {
+                    return Ok(new ResultDto()
+                    {
+                        Message = "کاربر گرامی خطایی رخ داد!",
+                        IsSuccess = false
+                    });
+                }
                 if (!string.IsNullOrEmpty(model.ConfirmPassword) && !string.IsNullOrEmpty(model.Password))
                 {
                     var res = await _userManager.ChangePasswordAsync

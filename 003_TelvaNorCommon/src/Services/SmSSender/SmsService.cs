@@ -16,7 +16,7 @@ namespace TelvaNor.Common.Services.SmSSender
         private readonly IHttpClientFactory _client;
         private readonly IConfiguration _config;
         private readonly string _baseUrl;
-        private readonly string _phoneNumber = "+985000000000 ";
+        private readonly string _phoneNumber = "+985000000000";
         public SmsService(IHttpClientFactory client, IConfiguration config)
         {
             _client = client;
