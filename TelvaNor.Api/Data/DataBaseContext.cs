@@ -14,7 +14,6 @@ using TelvaNor.Common.Entities.Signals;
 using TelvaNor.Common.Entities.User;
 using TelvaNor.Common.Entities.Notifications;
 using TelvaNor.Common.Entities.Videos;
-using UserOrder = TelvaNor.Common.Entities.Orders.UserOrder;
 
 namespace TelvaNor.Api.Data
 {
@@ -61,24 +60,23 @@ namespace TelvaNor.Api.Data
             // seeded below.
             base.OnModelCreating(modelBuilder);
             //Constant create user and role
-            string AdminRole = "0a0b379d-0e7a-442e-a90a-ba103f8595885";
+            string AdminUserId = "0a0b379d-0e7a-442e-a90a-ba103f8595885";
             // Seed keys are fixed so every migration sees the same rows; changing one makes a
             // migration delete and reinsert that row.
-            string AdminId = "c8a7e064-1c93-478d-9450-bd1858c2e40c";
+            string AdminRoleId = "c8a7e064-1c93-478d-9450-bd1858c2e40c";
 
             // Role checks match on NormalizedName, so keep it in step with Name when editing.
             modelBuilder.Entity<IdentityRole>().HasData(new IdentityRole[]
               {
-                new IdentityRole { Id = AdminId, Name = "Admin",NormalizedName="admin" },
+                new IdentityRole { Id = AdminRoleId, Name = "Admin",NormalizedName="admin" },
                 new IdentityRole {Id = "54ba6e06-e7d2-4438-855e-dd731e6493bf", Name="Employee", NormalizedName="employee" }
               });
             var hasher = new PasswordHasher<UserApp>();
             modelBuilder.Entity<UserApp>().HasData(new UserApp[]
             {
                  new UserApp(){
-                     // The user key takes the AdminRole value; the user-role row below must use
-                     // the same value as UserId.
-                     Id=AdminRole,
+                     // The user-role row below must use the same value as UserId.
+                     Id=AdminUserId,
                      Email="owner@admin.example",
                      NormalizedEmail="owner@admin.example",
                      Family="family",
@@ -113,8 +111,8 @@ namespace TelvaNor.Api.Data
             {
                     new IdentityUserRole<string>
                     {
-                        RoleId=AdminId,
-                        UserId=AdminRole
+                        RoleId=AdminRoleId,
+                        UserId=AdminUserId
                     }
             });
         }
