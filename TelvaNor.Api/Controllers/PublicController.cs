@@ -63,7 +63,7 @@ namespace TelvaNor.Api.Controllers
         }
 
         [HttpGet("/updated")]
-        public IActionResult ReTp()
+        public IActionResult Updated()
         {
             return Content("updated data in git");
         }
@@ -71,21 +71,21 @@ namespace TelvaNor.Api.Controllers
         [HttpGet("/rep")]
         public IActionResult Rep()
         {
-            var price = _context.UserInVideos
+            var priceActionCount = _context.UserInVideos
                 .Where(c => c.LearnCategoryId == 3).Select(c => c.UserId).Distinct().Count();
-            var education = _context.UserInVideos
+            var moghadamatiCount = _context.UserInVideos
                 .Where(c => c.LearnCategoryId == 5).Select(c => c.UserId).Distinct().Count();
 
-            return Content($"moghadamati is :{education} and price action is {price}");
+            return Content($"moghadamati is :{moghadamatiCount} and price action is {priceActionCount}");
         }
 
         [HttpGet("/seed")]
         public async Task<IActionResult> Seed()
         {
             var counter = 0;
-            var orderedUser = _context.Users.ToList();
+            var users = _context.Users.ToList();
 
-            foreach (var videoOrder in orderedUser)
+            foreach (var user in users)
             {
                 counter++;
                 _context.UserInVideos.AddRange(new List<UserInVideos>()
@@ -93,12 +93,12 @@ namespace TelvaNor.Api.Controllers
                     new UserInVideos()
                     {
                         LearnCategoryId = 1,
-                        UserId = videoOrder.Id
+                        UserId = user.Id
                     },
                     new UserInVideos()
                     {
                         LearnCategoryId = 2,
-                        UserId = videoOrder.Id
+                        UserId = user.Id
                     }
                 }.Where(v => !_context.UserInVideos.Any(u => u.UserId == v.UserId && u.LearnCategoryId == v.LearnCategoryId)));
 
@@ -107,7 +107,7 @@ namespace TelvaNor.Api.Controllers
                 Console.WriteLine($"{counter} user add in Education 3");
             }
 
-            return Content(orderedUser.Count + "aded to video order");
+            return Content(users.Count + "aded to video order");
         }
 
         [HttpGet("/saa")]
@@ -360,7 +360,7 @@ namespace TelvaNor.Api.Controllers
         }
 
         [HttpGet("/ssd")]
-        public async Task<IActionResult> Gert()
+        public async Task<IActionResult> GetUser()
         {
             var user = _context.Users.Find("0a0b379d-0e7a-442e-a90a-ba103f779141");
 

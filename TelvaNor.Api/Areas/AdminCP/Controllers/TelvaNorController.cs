@@ -329,7 +329,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         {
             // Users without a push token are filtered out by the null check, so an empty list can
             // still be posted when no one qualifies.
-            var users = _context.Users.Where(c => c.ExpireActivationTime != null && c.ExpireActivationTime > DateTime.Now).Include(c => c.NotificationToken)
+            var pushTokens = _context.Users.Where(c => c.ExpireActivationTime != null && c.ExpireActivationTime > DateTime.Now).Include(c => c.NotificationToken)
                 .Select(c => c.NotificationToken).Select(c => c.PushToken).Where(c => c != null).ToList();
 
 
@@ -338,7 +338,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
             // All tokens go in a single request to the Expo push service, as the "to" array with a
             // shared title and body.
             var response = await httpClient.PostAsJsonAsync(_config["Gateways:Expo"] + "/--/api/v2/push/send",
-                new { to = users, sound = "default", title = title, body = body });
+                new { to = pushTokens, sound = "default", title = title, body = body });
 
             // The response body is only logged; a non-success status code does not throw, so
             // callers see no failure.

@@ -47,14 +47,14 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
                 return NotFound();
             }
 
-            var homeSliderImage = await _context.TvSliderImages
+            var tvSliderImage = await _context.TvSliderImages
                 .FirstOrDefaultAsync(m => m.Id == id);
-            if (homeSliderImage == null)
+            if (tvSliderImage == null)
             {
                 return NotFound();
             }
 
-            return View(homeSliderImage);
+            return View(tvSliderImage);
         }
 
         // GET: AdminCP/TvSlider/Create
@@ -147,7 +147,7 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
                 }
                 catch (DbUpdateConcurrencyException)
                 {
-                    if (!HomeSliderImageExists(model.Id))
+                    if (!TvSliderImageExists(model.Id))
                     {
                         return NotFound();
                     }
@@ -169,14 +169,14 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
                 return NotFound();
             }
 
-            var homeSliderImage = await _context.TvSliderImages
+            var tvSliderImage = await _context.TvSliderImages
                 .FirstOrDefaultAsync(m => m.Id == id);
-            if (homeSliderImage == null)
+            if (tvSliderImage == null)
             {
                 return NotFound();
             }
 
-            return View(homeSliderImage);
+            return View(tvSliderImage);
         }
 
         // POST: AdminCP/TvSlider/Delete/5
@@ -185,17 +185,17 @@ namespace TelvaNor.Api.Areas.AdminCP.Controllers
         public async Task<IActionResult> DeleteConfirmed(int id)
         {
             // The slide's image file is left in the "Slider" folder.
-            var homeSliderImage = await _context.TvSliderImages.FindAsync(id);
-            if (homeSliderImage == null)
+            var tvSliderImage = await _context.TvSliderImages.FindAsync(id);
+            if (tvSliderImage == null)
             {
                 return NotFound();
             }
-            _context.TvSliderImages.Remove(homeSliderImage);
+            _context.TvSliderImages.Remove(tvSliderImage);
             await _context.SaveChangesAsync();
             return RedirectToAction(nameof(Index));
         }
 
-        private bool HomeSliderImageExists(int id)
+        private bool TvSliderImageExists(int id)
         {
             return _context.TvSliderImages.Any(e => e.Id == id);
         }
