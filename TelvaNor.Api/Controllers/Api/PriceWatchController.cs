@@ -27,15 +27,15 @@ namespace TelvaNor.Api.Controllers.Api
         [HttpGet]
         public IActionResult StockMarketPrice()
         {
-            HtmlWeb @base = new ();
-            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/stock?flow=1");
+            HtmlWeb hw = new HtmlWeb();
+            HtmlDocument htmlDocument = hw.Load(_config["Gateways:Shakhesban"] + "/markets/stock?flow=1");
             // HtmlAgilityPack keeps the whitespace text between tags as child nodes, so element
             // rows sit at odd indices. The odd-index filter keeps only the rows. First throws
             // InvalidOperationException when no element has id "table-list".
-            IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
-                .Where((HtmlNode item, int index) => index % 2 != 0);
+            IEnumerable<HtmlNode> rows = htmlDocument.DocumentNode.Descendants().First(n => n.Id == "table-list").ChildNodes
+                .Where((item, index) => index % 2 != 0);
             List<BorsModel> list = new List<BorsModel>();
-            foreach (HtmlNode item in enumerable)
+            foreach (HtmlNode item in rows)
             {
                 // Cell positions skip the whitespace nodes in the same way: ChildNodes index 2k+1
                 // is the k-th cell, counting from zero. For example, 1 is the first cell, 3 the
@@ -58,18 +58,18 @@ namespace TelvaNor.Api.Controllers.Api
         [HttpGet]
         public IActionResult OTCPrice()
         {
-            HtmlWeb @base = new HtmlWeb();
+            HtmlWeb hw = new HtmlWeb();
 
             // This uses the same table layout and cell positions as StockMarketPrice; only the
             // flow query value differs.
-            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/stock?flow=2");
+            HtmlDocument htmlDocument = hw.Load(_config["Gateways:Shakhesban"] + "/markets/stock?flow=2");
 
-            IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
-                .Where((HtmlNode item, int index) => index % 2 != 0);
+            IEnumerable<HtmlNode> rows = htmlDocument.DocumentNode.Descendants().First(n => n.Id == "table-list").ChildNodes
+                .Where((item, index) => index % 2 != 0);
 
             List<BorsModel> list = new List<BorsModel>();
 
-            foreach (HtmlNode item in enumerable)
+            foreach (HtmlNode item in rows)
             {
                 BorsModel borsModel = new BorsModel
                 {
@@ -89,18 +89,18 @@ namespace TelvaNor.Api.Controllers.Api
         [HttpGet]
         public IActionResult CommodityExchange()
         {
-            HtmlWeb @base = new HtmlWeb();
+            HtmlWeb hw = new HtmlWeb();
 
             // This uses the same layout as the stock page, so a markup change on the source site
             // has to be mirrored in all four of these shakhesban actions.
-            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/all?flow=100");
+            HtmlDocument htmlDocument = hw.Load(_config["Gateways:Shakhesban"] + "/markets/all?flow=100");
 
-            IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
-                .Where((HtmlNode item, int index) => index % 2 != 0);
+            IEnumerable<HtmlNode> rows = htmlDocument.DocumentNode.Descendants().First(n => n.Id == "table-list").ChildNodes
+                .Where((item, index) => index % 2 != 0);
 
             List<BorsModel> list = new List<BorsModel>();
 
-            foreach (HtmlNode item in enumerable)
+            foreach (HtmlNode item in rows)
             {
                 BorsModel borsModel = new BorsModel
                 {
@@ -366,13 +366,13 @@ namespace TelvaNor.Api.Controllers.Api
         [HttpGet]
         public IActionResult Mortgageloan()
         {
-            HtmlWeb @base = new HtmlWeb();
-            HtmlDocument htmlDocument = @base.Load(_config["Gateways:Shakhesban"] + "/markets/mortgageloan");
+            HtmlWeb hw = new HtmlWeb();
+            HtmlDocument htmlDocument = hw.Load(_config["Gateways:Shakhesban"] + "/markets/mortgageloan");
             // This uses the same shakhesban table layout and cell positions as StockMarketPrice.
-            IEnumerable<HtmlNode> enumerable = htmlDocument.DocumentNode.Descendants().First((HtmlNode n) => n.Id == "table-list").ChildNodes
-                .Where((HtmlNode item, int index) => index % 2 != 0);
+            IEnumerable<HtmlNode> rows = htmlDocument.DocumentNode.Descendants().First(n => n.Id == "table-list").ChildNodes
+                .Where((item, index) => index % 2 != 0);
             List<BorsModel> list = new List<BorsModel>();
-            foreach (HtmlNode item in enumerable)
+            foreach (HtmlNode item in rows)
             {
                 BorsModel borsModel = new ()
                 {
