@@ -11,8 +11,8 @@ namespace TelvaNor.Common.Services.SmSSender
         public Task SendPattern(string phone, string text);
         public Task SendDiscountCode(string phone, string text);
         /// <summary>
-        /// patter is the gateway pattern code to send with, supplied by the caller.
+        /// pattern is the gateway pattern code to send with, supplied by the caller.
         /// </summary>
-        public Task SendPatternWelcome(string phone, string text, string patter);
+        public Task SendPatternWelcome(string phone, string text, string pattern);
     }
 }

@@ -93,13 +93,13 @@ namespace TelvaNor.Common.Services.SmSSender
         /// The pattern passed in must declare a DiscountCode variable, since text is always sent
         /// under that name.
         /// </summary>
-        public async Task SendPatternWelcome(string phone, string text, string patter)
+        public async Task SendPatternWelcome(string phone, string text, string pattern)
         {
             var client = _client.CreateClient();
             client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "AccessKey YOUR_SMS_ACCESS_KEY");
             var request = new
             {
-                code = patter,
+                code = pattern,
                 sender = _phoneNumber,
                 recipient = phone,
                 variable = new
