@@ -458,16 +458,12 @@ namespace TelvaNor.Api.Controllers.Api
         
         private string GetUserId()
         {
-            var userId = this.User.Claims.ElementAt(1).Value;
-            
-            return userId;
+            return this.User.Claims.ElementAt(1).Value;
         }
 
         private async Task<UserApp> GetUser(string userId)
         {
-            var user = await _userManager.FindByIdAsync(userId);
-
-            return user;
+            return await _userManager.FindByIdAsync(userId);
         }
     }
 }

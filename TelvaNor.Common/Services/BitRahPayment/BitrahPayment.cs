@@ -43,8 +43,7 @@ namespace TelvaNor.Common.Services.BitRahPayment
             var result = await httpResponseMessage.Content.ReadAsStringAsync();
             // System.Text.Json matches names case-sensitively by default, which is why the result
             // properties are lowercase like the response.
-            var bitrahPaymentReuslt = JsonSerializer.Deserialize<BitrahPaymentReuslt>(result);
-            return bitrahPaymentReuslt;
+            return JsonSerializer.Deserialize<BitrahPaymentReuslt>(result);
         }
 
         /// <summary>
@@ -60,8 +59,7 @@ namespace TelvaNor.Common.Services.BitRahPayment
             string url = _baseUrl + "/api/v1/order/status/rd";
             var httpResponseMessage = await client.PostAsJsonAsync(url, new { merchantId = MerchantId, refId = refId });
             var result = await httpResponseMessage.Content.ReadAsStringAsync();
-            var bitrahPaymentReuslt = JsonSerializer.Deserialize<BitrahPaymentReuslt>(result);
-            return bitrahPaymentReuslt;
+            return JsonSerializer.Deserialize<BitrahPaymentReuslt>(result);
         }
 
 
@@ -94,7 +92,7 @@ namespace TelvaNor.Common.Services.BitRahPayment
             var objResult = JObject.Parse(result);
             // Throws if the login response lacks data.token, for example on bad credentials. No
             // token is cached in that case.
-            return (objResult["data"]["token"]).ToString();
+            return objResult["data"]["token"].ToString();
         }
 
     }

@@ -23,8 +23,7 @@ namespace TelvaNor.Common.Services.EmailService
             using (SmtpClient client = new SmtpClient(_config["Smtp:Host"]))
             {
                 client.UseDefaultCredentials = false;
-                NetworkCredential NetworkCred = new NetworkCredential("support@mail.example", "YOUR_SMTP_PASSWORD");
-                client.Credentials = NetworkCred;
+                client.Credentials = new NetworkCredential("support@mail.example", "YOUR_SMTP_PASSWORD");
                 // A plain SMTP port (25 in the settings) with EnableSsl means SmtpClient upgrades
                 // through STARTTLS, so the server must offer it.
                 client.Port = int.Parse(_config["Smtp:Port"]);

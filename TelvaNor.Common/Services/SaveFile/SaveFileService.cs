@@ -19,8 +19,7 @@ namespace TelvaNor.Common.Services.SaveFile
         /// </summary>
         public string UploadFile(SaveFileServiceRequest request)
         {
-            var folder = request.FolderName;
-            string folderPath = Path.Combine(_environment.WebRootPath, "Media/" + folder);
+            string folderPath = Path.Combine(_environment.WebRootPath, "Media/" + request.FolderName);
             // Creates the folder on first use, so new folder names need no setup.
             if (!Directory.Exists(folderPath))
             {
@@ -65,12 +64,11 @@ namespace TelvaNor.Common.Services.SaveFile
         /// </summary>
         public void DeleteFIle(string fileName, string folderName)
         {
-            var folder = folderName;
             if (string.IsNullOrEmpty(fileName))
             {
                 return;
             }
-            string folderPath = Path.Combine(Path.Combine(_environment.WebRootPath, "Media/"+folder),Path.GetFileName(fileName));
+            string folderPath = Path.Combine(Path.Combine(_environment.WebRootPath, "Media/"+folderName),Path.GetFileName(fileName));
             if (File.Exists(folderPath))
             {
                 File.Delete(folderPath);
