@@ -73,7 +73,7 @@ namespace TelvaNor.Common.ViewModels.Users
     }
 
     /// <summary>
-    /// Sign-up by email; the code mailed is also the first password.
+    /// Sign-up by email with a chosen password; the account stays unconfirmed until VerifyEmail.
     /// </summary>
     public class RegisterWithEmailViewModel
     {
