@@ -397,7 +397,7 @@ namespace TelvaNor.Api.Controllers.Api
             return BadRequest();
         }
 
-        #region Action for bitarh Crypto
+        #region Action for Bitrah Crypto
 
         [HttpPost]
         public async Task<IActionResult> BuyWithCrypto(RequestBuyEducationApiModel model)
